@@ -251,7 +251,7 @@ namespace Valrovio.AprilFools
             if (result.obj.abstractPhysicalObject.rippleLayer != self.abstractPhysicalObject.rippleLayer && !result.obj.abstractPhysicalObject.rippleBothSides && !self.abstractPhysicalObject.rippleBothSides) return false;
             // Holders let go before the rock is destroyed so no grasp keeps pointing at a deleted
             // object.
-            foreach (Creature.Grasp grasp in self.grabbedBy)
+            foreach (Creature.Grasp grasp in self.grabbedBy.ToArray())
             {
                 grasp.grabber.ReleaseGrasp(grasp.graspUsed);
             }
@@ -269,7 +269,7 @@ namespace Valrovio.AprilFools
         {
             // The original lodge never runs: the spear is released, destroyed and replaced by a
             // snail at its position.
-            foreach (Creature.Grasp grasp in self.grabbedBy)
+            foreach (Creature.Grasp grasp in self.grabbedBy.ToArray())
             {
                 grasp.grabber.ReleaseGrasp(grasp.graspUsed);
             }
