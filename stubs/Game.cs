@@ -1,5 +1,5 @@
 // Stand-in for the game, its RWCustom helpers and its MoreSlugcats part: only what the plug-in calls, with plain
-// bodies. Not the real game. A hooked method hands its own body (if not empty) to what On.cs holds subscribed.
+// bodies. Not the real game. A hooked method hands its own body to what On.cs holds subscribed, or runs it alone.
 using System;
 using System.Collections.Generic;
 using MoreSlugcats;
