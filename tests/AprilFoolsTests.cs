@@ -50,13 +50,15 @@ namespace Valrovio.AprilFools.Tests
         }
 
         [Fact]
-        public void MoreSlugcatsKeepsItsValueAndOnlyThisModDisabledAloneUnregisters()
+        public void MoreSlugcatsKeepsItsValueAndOnlyThisModDisabledWithoutItUnregisters()
         {
             var registered = MoreSlugcatsEnums.AbstractObjectType.JokeRifle;
             Load(msc: true);
+            Disable(AprilFools.MOD_ID);
             Disable(AprilFools.MOD_ID, MoreSlugcats.MoreSlugcats.MOD_ID);
             Disable("another");
             Assert.Same(registered, MoreSlugcatsEnums.AbstractObjectType.JokeRifle);
+            Load(msc: false);
             Disable(AprilFools.MOD_ID);
             Assert.Null(MoreSlugcatsEnums.AbstractObjectType.JokeRifle);
         }

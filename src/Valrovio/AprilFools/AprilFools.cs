@@ -35,9 +35,9 @@ namespace Valrovio.AprilFools
                 if (newlyDisabledMods[i].id == MOD_ID) getRidOfJR = true;
             }
             // The JokeRifle object type is registered by this mod only when MoreSlugcats is off,
-            // so the values are unregistered only when this mod is disabled and MoreSlugcats stays
-            // enabled.
-            if (getRidOfJR && !getRidOfMoreSlugs) MoreSlugcatsEnums.AbstractObjectType.UnregisterValues();
+            // so the values are unregistered only when this mod is disabled and MoreSlugcats is
+            // neither enabled nor disabled with it.
+            if (getRidOfJR && !getRidOfMoreSlugs && !ModManager.MSC) MoreSlugcatsEnums.AbstractObjectType.UnregisterValues();
         }
 
         private void On_RainWorld_OnModsInit(On.RainWorld.orig_OnModsInit orig, RainWorld self)
