@@ -152,8 +152,6 @@ namespace Valrovio.AprilFools
 
         private void On_Scavenger_Update(On.Scavenger.orig_Update orig, Scavenger self, bool eu)
         {
-
-            Creature.Grasp g = self.grasps[0];
             JokeRifle rifle = self.grasps[0]?.grabbed as JokeRifle;
 
             // Refilling every tick means the held rifle never runs out of ammo.
